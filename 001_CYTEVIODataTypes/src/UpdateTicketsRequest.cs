@@ -1,0 +1,7 @@
+namespace CYTEVIO.DataTypes
+{
+    public class UpdateTicketsRequest
+    {
+        public string[] Tickets { get; set; }
+    }
+}
