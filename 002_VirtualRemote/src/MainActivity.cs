@@ -16,7 +16,7 @@ using VirtualRemote.Dialogs;
 
 namespace VirtualRemote
 {
-    [Activity(Label = "@string/app_name")]
+    [Activity(Label = "@string/app_name", MainLauncher = true)]
     public class MainActivity : ActivityBase
     {
         private const string RemoteControlTag = "REMOTECONTROL";

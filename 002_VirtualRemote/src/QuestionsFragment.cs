@@ -5,7 +5,7 @@ using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using AndroidX.RecyclerView.Widget;
 using QX.Client.Shared;
-using QX.Client.Shared.RemoteControlProtocol;
+using static QX.Client.Shared.RemoteControlProtocol;
 using CYTEVIO.DataTypes;
 using System;
 using System.Linq;

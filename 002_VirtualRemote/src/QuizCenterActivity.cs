@@ -9,7 +9,6 @@ using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;
 using AndroidX.ViewPager.Widget;
 using AndroidHUD;
-using VirtualRemote.Adapters;
 using VirtualRemote.Helpers;
 using Microsoft.AppCenter.Analytics;
 

@@ -4,7 +4,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using QX.Client.Shared;
-using QX.Client.Shared.RemoteControlProtocol;
+using static QX.Client.Shared.RemoteControlProtocol;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.AppCompat.Widget;

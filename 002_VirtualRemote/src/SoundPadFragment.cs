@@ -10,7 +10,7 @@ using Android.Widget;
 using AndroidHUD;
 using QX.Client.Shared;
 using CYTEVIO.DataTypes;
-using VirtualRemote.Android.Extensions;
+using VirtualRemote.Extensions;
 using VirtualRemote.Helpers;
 using Fragment = AndroidX.Fragment.App.Fragment;
 

@@ -1,6 +1,6 @@
 using System;
 using Android.Content;
-using QX.Client.Shared.Question;
+using static QX.Client.Shared.Question;
 
 namespace VirtualRemote.Helpers
 {

@@ -1,7 +1,7 @@
 using CYTEVIO.DataTypes;
 using Color = Android.Graphics.Color;
 
-namespace VirtualRemote.Android.Extensions
+namespace VirtualRemote.Extensions
 {
     public static class UniColorExtensions
     {
