@@ -45,7 +45,7 @@ namespace VirtualRemote.Dialogs
 
         List<Player> _selectedPlayers = new List<Player>();
 
-        public static SelectPluginConfigDialog Create(Plugin plugin, Player[] players)
+        public static SelectPluginConfigDialog Create(QX.Client.Shared.Plugin plugin, Player[] players)
         {
             var args = new Bundle();
             // Only config names are passed. The chosen name identifies the config.
