@@ -47,7 +47,7 @@ namespace Tests
             Assert.Equal(Question.SlideType.HeadsUp, _protocol.Questions[0].Type);
             Assert.True(_protocol.Questions[0].Answers[0].Correct);
             Assert.Equal("Easy", _protocol.Plugins[0].Configs[0].Name);
-            Assert.Equal(Plugin.TeamSelectionMode.MultipleSelection, _protocol.Plugins[0].SelectionMode);
+            Assert.Equal(QX.Client.Shared.Plugin.TeamSelectionMode.MultipleSelection, _protocol.Plugins[0].SelectionMode);
             Assert.Equal("1234", _protocol.Pin);
             Assert.False(_protocol.OnLocalServer);
             Assert.True(_protocol.IsHeadless);
