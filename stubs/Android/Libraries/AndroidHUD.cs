@@ -31,6 +31,7 @@ namespace AndroidHUD
         public void ShowToast(Context context, string status, MaskType maskType = MaskType.Black, TimeSpan? timeout = null, bool centered = true)
         {
             AndroidStandIn.Hud.Set(status, "toast", timeout, null);
+            AndroidStandIn.Ui.ShowToast(status);
         }
 
         public void Dismiss(Context context = null)

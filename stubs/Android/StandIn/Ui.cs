@@ -21,11 +21,9 @@ namespace AndroidStandIn
     public static class Ui
     {
         private static string _toast;
-        private static (string, string)? _hudAtToast;
 
         /// <summary>The text of the last Toast or AndHUD toast shown.</summary>
-        public static string LastToast =>
-            Hud.Kind == "toast" && (_hudAtToast == null || _hudAtToast.Value != (Hud.Message, Hud.Kind)) ? Hud.Message : _toast;
+        public static string LastToast => _toast;
 
         /// <summary>A shown, visible view by Resource.Id name or preference key; null if none.</summary>
         public static View Find(string idName) => Windows().SelectMany(Shown).FirstOrDefault(v => Name(v) == idName);
@@ -111,13 +109,11 @@ namespace AndroidStandIn
         internal static void ShowToast(string text)
         {
             _toast = text;
-            _hudAtToast = (Hud.Message, Hud.Kind);
         }
 
         internal static void Reset()
         {
             _toast = null;
-            _hudAtToast = null;
         }
 
         private static void Act(Action action)
