@@ -35,6 +35,12 @@ namespace Tests
         public void DrawerOpensEachPageAndBackReturnsToRemoteThenLeaves()
         {
             AppDriver.Start();
+            AppDriver.Scan("t1", "Quiz night");
+            Ui.Item("remoteControlRecyclerView", 0);
+            Ui.Menu("toolbar_action_remove");
+            Host.Back();
+            Assert.DoesNotContain("dialog:", Ui.Screen());
+            Assert.IsType<MainActivity>(Host.Current);
 
             Ui.Menu("nav_settings");
             Assert.NotNull(Ui.Find("pref_serverUrl"));
