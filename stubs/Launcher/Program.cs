@@ -15,8 +15,19 @@ namespace Launcher
         {
             Host.Start();
             Console.WriteLine(Ui.Screen());
+            // The phone keeps running while the person thinks: the looper runs until the next line comes.
+            var lines = new System.Collections.Concurrent.BlockingCollection<string>();
+            new System.Threading.Thread(() =>
+            {
+                string read;
+                while ((read = Console.ReadLine()) != null)
+                {
+                    lines.Add(read);
+                }
+                lines.CompleteAdding();
+            }) { IsBackground = true }.Start();
             string line;
-            while ((line = Console.ReadLine()) != null)
+            while (Next(lines, out line))
             {
                 string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0)
@@ -40,6 +51,14 @@ namespace Launcher
                     Console.WriteLine($"{line.Trim()}: {exc.Message}");
                 }
             }
+        }
+
+        private static bool Next(System.Collections.Concurrent.BlockingCollection<string> lines, out string line)
+        {
+            string taken = null;
+            Host.IdleUntil(() => lines.TryTake(out taken) || lines.IsCompleted, int.MaxValue);
+            line = taken;
+            return line != null;
         }
 
         private static bool Run(string[] w, string line)
