@@ -132,8 +132,12 @@ namespace QX.Client.Shared
             finally
             {
                 await CloseConnection(connection);
-                SetState(ConnectionState.Closed);
-                OnConnectionClosed?.Invoke();
+                // A connect made meanwhile owns the state now.
+                if (_connection == null)
+                {
+                    SetState(ConnectionState.Closed);
+                    OnConnectionClosed?.Invoke();
+                }
             }
         }
 
