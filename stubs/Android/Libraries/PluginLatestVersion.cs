@@ -1,8 +1,8 @@
 // Stands in for Plugin.LatestVersion (Xam.Plugin.LatestVersion): asks the app store whether the
 // installed version is the newest. The store here is AndroidStandIn.Store: its Version (null: the
 // installed one, so "already latest") is what the store lists; OpenAppInStore counts the visits.
-// The installed version is the manifest's android:versionName when Properties/AndroidManifest.xml is
-// beside the app, else "1.0".
+// The installed version is the manifest's android:versionName (Properties/AndroidManifest.xml, copied
+// beside the app by Android.targets).
 using System;
 using System.IO;
 using System.Linq;
@@ -75,12 +75,8 @@ namespace AndroidStandIn
             get
             {
                 string path = Path.Combine(AppContext.BaseDirectory, "Properties", "AndroidManifest.xml");
-                if (!File.Exists(path))
-                {
-                    return "1.0";
-                }
                 XNamespace android = "http://schemas.android.com/apk/res/android";
-                return (string)XDocument.Load(path).Root.Attribute(android + "versionName") ?? "1.0";
+                return (string)XDocument.Load(path).Root.Attribute(android + "versionName");
             }
         }
 
