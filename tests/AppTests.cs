@@ -84,17 +84,18 @@ namespace Tests
             AppDriver.Scan("t1", "Friday");
             AppDriver.Scan("t2", "Friday");
             AppDriver.Scan("t3", "Pub");
-            Assert.Equal(new[] { "Friday=t2", "Pub=t3" }, Remotes());
+            AppDriver.Scan("t4", "Bar|Grill");
+            Assert.Equal(new[] { "Bar|Grill=t4", "Friday=t2", "Pub=t3" }, Remotes());
             Assert.Contains("Friday", Ui.Screen());
 
             Camera.Code = "not a remote";
             Ui.Tap("fabAdd");
             Assert.Equal(AppDriver.Str(Resource.String.message_invalid_qr_code), Hud.Message);
-            Assert.Equal(2, Settings.Registrations.Count);
+            Assert.Equal(3, Settings.Registrations.Count);
 
             Host.Back();
             Host.Start();
-            Assert.Equal(new[] { "Friday=t2", "Pub=t3" }, Remotes());
+            Assert.Equal(new[] { "Bar|Grill=t4", "Friday=t2", "Pub=t3" }, Remotes());
             Assert.Contains("Pub", Ui.Screen());
         }
 
@@ -113,6 +114,17 @@ namespace Tests
             Ui.Dialog(true);
             Assert.Empty(Settings.Registrations);
             Assert.NotNull(Ui.Find("emptyListMessageTextView"));
+
+            // After removing a row that is not the first, no row stays highlighted: Connect takes the
+            // first row, unhighlighted as at the start.
+            AppDriver.Scan("t1", "Bar");
+            AppDriver.Scan("t2", "Den");
+            AppDriver.Scan("t3", "Pub");
+            Ui.Item("remoteControlRecyclerView", 1);
+            Ui.Menu("toolbar_action_remove");
+            Ui.Dialog(true);
+            Assert.Equal(2, Settings.Registrations.Count);
+            Assert.DoesNotContain("[#", Ui.Screen());
         }
 
         [Fact]

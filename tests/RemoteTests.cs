@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using AndroidStandIn;
 using QuizServer;
@@ -64,10 +67,21 @@ namespace Tests
             Leave();
 
             Environment.SetEnvironmentVariable("QX_DISCOVERY_ADDRESS", "127.0.0.1");
-            await using QuizServerHost den = await QuizServerHost.StartAsync(Session.FromJson(Json("t3", "Den", "'kind': 'local'")));
             AppDriver.SetServerUrl("wifi");
             AppDriver.Scan("t3", "Den");
             Ui.Item("remoteControlRecyclerView", 2);
+            using (var unreachable = new UdpClient(new IPEndPoint(IPAddress.Loopback, WifiConnection.DiscoveryPort)))
+            {
+                // A server found on Wi-Fi that can't be reached shows its error, and Connect works again.
+                for (int i = 0; i < 2; i++)
+                {
+                    Connect();
+                    UdpReceiveResult request = await unreachable.ReceiveAsync().WaitAsync(TimeSpan.FromSeconds(5));
+                    await unreachable.SendAsync(Encoding.UTF8.GetBytes("http://127.0.0.1:1"), request.RemoteEndPoint);
+                    AppDriver.WaitFor(() => Hud.Kind == "error");
+                }
+            }
+            await using QuizServerHost den = await QuizServerHost.StartAsync(Session.FromJson(Json("t3", "Den", "'kind': 'local'")));
             Connect();
             AppDriver.WaitFor(() => Host.Current is RemoteControlActivity);
             Assert.Contains("remotecontrolpager: page 0 of 1", Ui.Screen());
@@ -197,6 +211,29 @@ namespace Tests
             Assert.Equal(new[] { "AddPlayer Cid 3 0" }, server.Calls.Where(c => c.StartsWith("AddPlayer")));
             Assert.EndsWith(" Cy 3 0", Assert.Single(server.Calls.Where(c => c.StartsWith("UpdatePlayer"))));
             Assert.Contains(server.Calls, c => c.StartsWith("DeletePlayer "));
+
+            // Another remote deletes Ann while the confirmation for Ann is open and the list refreshes:
+            // Yes still deletes Ann, not Bob who moved into her row.
+            Guid ann = Connection.Instance.Players[0].Id;
+            Ui.Item("recyclerView", 0);
+            Ui.Menu("action_delete_player");
+            var other = new RemoteControlProtocol { Url = server.Url };
+            await other.ConnectAndRegisterRemote("t1", false);
+            await other.DeletePlayer(ann);
+            await other.UnregisterAndClose();
+            await Connection.Instance.SendPlayersAsync();
+            AppDriver.WaitFor(() => !Ui.Screen().Contains("Ann, # 1"));
+            Ui.Dialog(true);
+            AppDriver.WaitFor(() => server.Calls.Count(c => c.StartsWith("DeletePlayer ")) == 3);
+            Assert.Equal($"DeletePlayer {ann}", server.Calls.Last(c => c.StartsWith("DeletePlayer ")));
+
+            // A pull to refresh that can't send stops its spinner.
+            await server.StopAsync();
+            AppDriver.WaitFor(() => Connection.Instance.State == Protocol.ConnectionState.Lost);
+            Ui.Pull("refresher");
+            AppDriver.WaitFor(() => !Ui.Screen().Contains("refreshing"));
+            // Not left reconnecting for the next test.
+            await Connection.Instance.UnregisterAndClose();
         }
     }
 }

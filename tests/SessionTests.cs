@@ -19,13 +19,15 @@ namespace Tests
     {
         private const string Buzzer = "11111111-1111-1111-1111-111111111111";
         private const string Wheel = "22222222-2222-2222-2222-222222222222";
+        private const string Duel = "33333333-3333-3333-3333-333333333333";
         private const string Bob = "bbbbbbbb-bbbb-bbbb-bbbb-bbbbbbbbbbbb";
 
         private const string QuizPlayer = @"{ 'token': 'qp', 'name': 'Pub', 'pin': '4711', 'agreeDisagreeTimeoutSec': 3,
             'questions': [ { 'type': 'Match', 'index': 1, 'questionIndex': 1, 'text': 'Capital of France?', 'hasQuestion': true } ],
             'players': [ { 'name': 'Ann', 'keypad': 1, 'enabled': true }, { 'id': '" + Bob + @"', 'name': 'Bob', 'keypad': 2, 'enabled': true } ],
             'plugins': [ { 'id': '" + Buzzer + @"', 'name': 'Buzzer' },
-                         { 'id': '" + Wheel + @"', 'name': 'Wheel', 'configs': [ { 'name': 'Easy' }, { 'name': 'Hard' } ], 'selectionMode': 'MultipleSelection' } ],
+                         { 'id': '" + Wheel + @"', 'name': 'Wheel', 'configs': [ { 'name': 'Easy' }, { 'name': 'Hard' } ], 'selectionMode': 'MultipleSelection' },
+                         { 'id': '" + Duel + @"', 'name': 'Duel', 'selectionMode': 'OnlySingleSelection' } ],
             'jingles': { 'n': [ { 't': 'File', 'n': 'Start', 'p': 'intro/start.mp3' }, { 't': 'File', 'n': 'Applause', 'p': 'fx/applause.mp3' } ] } }";
 
         public void Dispose() => Host.Reset();
@@ -53,6 +55,14 @@ namespace Tests
             Assert.Equal(AppDriver.Str(Resource.String.pluginSelection_selectConfig), AppDriver.Text("select_config_title"));
             Ui.Item("select_config_list", 2);
             Ui.Tap("select_config_run");
+            // Turning the phone recreates the dialog from its arguments, on the player step with the config kept.
+            var fm = ((AndroidX.Fragment.App.FragmentActivity)Host.Current).SupportFragmentManager;
+            var shown = (VirtualRemote.Dialogs.SelectPluginConfigDialog)fm.FindFragmentByTag("selectpluginconfig");
+            var recreated = new VirtualRemote.Dialogs.SelectPluginConfigDialog { Arguments = shown.Arguments };
+            recreated.SetTargetFragment(shown.TargetFragment, 1);
+            shown.Dismiss();
+            recreated.Show(fm.BeginTransaction(), "selectpluginconfig");
+            Host.Idle();
             Assert.Equal(AppDriver.Str(Resource.String.pluginSelection_selectPlayers), AppDriver.Text("select_config_title"));
             Assert.False(Enabled("select_config_run"));
             Ui.Item("select_config_list", 1);
@@ -65,6 +75,15 @@ namespace Tests
             Ui.Tap("buttonRedoQuestion");
             WaitForCall(server, "PluginRedo");
             Assert.Equal(new[] { $"StopPlugin {Wheel}", "PluginNext", "PluginRedo" }, server.Calls.TakeLast(3));
+
+            // Single selection: a tap picks just that player, and tapping the checked one keeps it.
+            Ui.Item("recyclerView", 2);
+            Ui.Menu("start");
+            Ui.Item("select_config_list", 0);
+            Ui.Item("select_config_list", 1);
+            Ui.Item("select_config_list", 1);
+            Ui.Tap("select_config_run");
+            WaitForCall(server, $"StartPlugin {Duel}  {Bob}");
         }
 
         [Fact]
@@ -79,6 +98,12 @@ namespace Tests
 
                 Ui.Tap("button2");
                 WaitForCall(server, "PlayJingle fx/applause.mp3");
+
+                // Paged out of range and back, the page gets a new view, whose buttons are named too.
+                var pad = ((AndroidX.Fragment.App.FragmentActivity)Host.Current).SupportFragmentManager
+                    .FindFragmentByTag($"android:switcher:{Resource.Id.remotecontrolpager}:4");
+                View again = pad.OnCreateView(LayoutInflater.From(Host.Current), null, null);
+                Assert.Equal("Applause", again.FindViewById<Button>(Resource.Id.button2).Text);
             }
 
             await using QuizServerHost bare = await AppDriver.ConnectAsync("{ 'token': 'bare', 'name': 'Bare', 'pin': '1' }");
@@ -115,10 +140,11 @@ namespace Tests
         [Fact]
         public async Task QuizCenterRunsAQuizInAZoneOnTheSameConnectionAndClosesWhenTold()
         {
-            await using QuizServerHost server = await AppDriver.ConnectAsync(@"{ 'token': 'qc', 'name': 'Center', 'pin': '9000', 'kind': 'quizcenter',
+            string center = @"{ 'token': 'qc', 'name': 'Center', 'pin': '9000', 'kind': 'quizcenter',
                 'quizFiles': [ { 'name': 'Monday Quiz', 'path': 'q/monday.qx' }, { 'name': 'Music Night', 'path': 'q/music.qx' } ],
                 'zones': [ 'Bar', 'Garden', 'Hall' ], 'plugins': [ { 'id': '" + Buzzer + @"', 'name': 'Buzzer' } ],
-                'questions': [ { 'type': 'Match', 'index': 1, 'text': 'Longest river?', 'hasQuestion': true } ] }");
+                'questions': [ { 'type': 'Match', 'index': 1, 'text': 'Longest river?', 'hasQuestion': true } ] }";
+            await using QuizServerHost server = await AppDriver.ConnectAsync(center);
             AppDriver.WaitFor(() => Host.Current is QuizCenterActivity);
             Assert.Contains("quizcenterpager: page 0 of 2", Ui.Screen());
             Assert.Contains("Music Night", Ui.Screen());
@@ -153,6 +179,16 @@ namespace Tests
 
             await server.CommandAsync("quizcenterclose");
             AppDriver.WaitFor(() => Host.Current is MainActivity, 3000);
+
+            // The quiz center closes when its connection drops.
+            await using QuizServerHost again = await QuizServerHost.StartAsync(Session.FromJson(center));
+            AppDriver.SetServerUrl(again.Url);
+            Ui.Menu("toolbar_action_connect");
+            AppDriver.WaitFor(() => Host.Current is QuizCenterActivity);
+            await again.StopAsync();
+            AppDriver.WaitFor(() => Host.Current is MainActivity, 3000);
+            // Not left reconnecting for the next test.
+            await Connection.Instance.UnregisterAndClose();
         }
 
         [Fact]

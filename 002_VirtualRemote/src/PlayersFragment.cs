@@ -67,7 +67,7 @@ namespace VirtualRemote
 
                 refresher = view.FindViewById<SwipeRefreshLayout>(Resource.Id.refresher);
                 refresher.SetColorSchemeResources(Resource.Color.background);
-                refresher.SetProgressBackgroundColorSchemeColor(Resource.Color.white);
+                refresher.SetProgressBackgroundColorSchemeResource(Resource.Color.white);
                 refresher.Refresh += (s, e) =>
                 {
                     RefreshData();
@@ -106,7 +106,7 @@ namespace VirtualRemote
             {
                 await Connection.Instance.SendPlayersAsync();
                 // The spinner and watchdog start only after the request was sent; if sending
-                // throws, neither starts.
+                // throws, neither runs, and a spinner started by a pull is cleared.
                 refresher.Refreshing = true;
                 _watchDog.Start();
                 _watchDog.Enabled = true;
@@ -114,6 +114,7 @@ namespace VirtualRemote
             }
             catch (Exception ex)
             {
+                refresher.Refreshing = false;
                 AndroidHUD.AndHUD.Shared.ShowError(Activity, ex.Message, AndroidHUD.MaskType.Black, TimeSpan.FromSeconds(2));
             }
         }
@@ -313,7 +314,7 @@ namespace VirtualRemote
         {
             // Checked against the list currently shown, which may lag the server until the next
             // refresh.
-            if (_adapter.Players.Any(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase)))
+            if (_adapter.Players.Any(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)))
             {
                 ShowInfo(Resource.String.a_player_with_this_name_already_exists);
                 return false;
@@ -358,25 +359,21 @@ namespace VirtualRemote
         }
 
         /// <summary>
-        /// Confirmation shows the passed player's name, but the deletion reads the row selected
-        /// when Yes is tapped.
+        /// Confirmation shows the passed player's name, and Yes deletes that same player, even if
+        /// the list is refreshed in between.
         /// </summary>
         void DeletePlayer(Player player)
         {
             DialogHelper.Confirm(Activity, Resources.GetString(Resource.String.delete_player),
                 string.Format(Resources.GetString(Resource.String.are_you_sure_you_wish_to_delete), player.Name),
-                () => DeletePlayer());
+                () => DeletePlayer(player.Id));
         }
 
-        private async void DeletePlayer()
+        private async void DeletePlayer(Guid id)
         {
             try
             {
-                // Uses the selection current at confirm time; a list refreshed in between can
-                // shift which player this index refers to.
-                var player = _adapter.Players[_selected];
-
-                await Connection.Instance.DeletePlayer(player.Id);
+                await Connection.Instance.DeletePlayer(id);
                 RefreshData();
             }
             catch (Exception ex)

@@ -124,6 +124,8 @@ namespace VirtualRemote
 
         void HookProtocol()
         {
+            // Unhooked first, so a recreated view leaves one subscription per handler.
+            UnhookProtocol();
             Connection.Instance.OnQuestionChanged += Protocol_OnQuestionChanged;
             Connection.Instance.OnEndQuestion += Instance_OnEndQuestion;
             Connection.Instance.OnEndAgreeOrDisagree += Instance_OnEndAgreeOrDisagree;

@@ -109,13 +109,13 @@ namespace VirtualRemote
 		}
 
 		/// <summary>
-		/// Only a drop while the connection was still opening closes the quiz center; other
+		/// A drop while the connection was opening or connected closes the quiz center; other
 		/// transitions are left to other screens.
 		/// </summary>
 		void OnConnectionStateChanged(QX.Client.Shared.Protocol.ConnectionState oldState, QX.Client.Shared.Protocol.ConnectionState newState)
 		{
 			if (!_shuttingDown)
-				if (oldState == QX.Client.Shared.Protocol.ConnectionState.Opening && newState == QX.Client.Shared.Protocol.ConnectionState.Lost)
+				if ((oldState == QX.Client.Shared.Protocol.ConnectionState.Opening || oldState == QX.Client.Shared.Protocol.ConnectionState.Connected) && newState == QX.Client.Shared.Protocol.ConnectionState.Lost)
 				{
 					OnQuizCenterClose();
 				}

@@ -185,6 +185,7 @@ namespace VirtualRemote
 		public override void OnDestroy()
 		{
 			UnhookProtocol();
+			StopWatchdog();
 			base.OnDestroy();
 		}
 

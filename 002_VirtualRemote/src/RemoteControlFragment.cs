@@ -115,6 +115,8 @@ namespace VirtualRemote
 
 		private void HookProtocol()
 		{
+			// Unhooked first, so a recreated view leaves one subscription per handler.
+			UnhookProtocol();
 			Connection.Instance.OnError += ProtocolOnError;
 			Connection.Instance.OnSlowConnection += ProtocolOnSlowConnection;
 			Connection.Instance.OnConnectionStateChanged += ProtocolOnConnectionStateChanged;

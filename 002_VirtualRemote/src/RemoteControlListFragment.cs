@@ -121,6 +121,14 @@ namespace VirtualRemote
       this.ItemClick?.Invoke(this, position);
       this.NotifyDataSetChanged();
     }
+
+    /// <summary>
+    /// Back to no highlighted row, as at the start.
+    /// </summary>
+    public void ClearSelection()
+    {
+      _selected = -1;
+    }
   }
 
 
@@ -326,6 +334,7 @@ namespace VirtualRemote
       }
       catch (Exception exc)
       {
+        _isConnecting = false;
         this.ReportException(exc);
       }
     }
@@ -348,9 +357,10 @@ namespace VirtualRemote
         Settings.Registrations = registrations;
 
         _adapter.Registrations = registrations.ToArray();
+        _adapter.ClearSelection();
         _adapter.NotifyDataSetChanged();
-        // Selection falls back to 0 even when the list is now empty; the toolbar actions still
-        // guard on an empty array.
+        // Selection falls back to 0, unhighlighted as at the start, even when the list is now
+        // empty; the toolbar actions still guard on an empty array.
         _selected = 0;
         _toolbar.Title = string.Empty;
         this.UpdateEmptyListMessage();

@@ -54,8 +54,9 @@ namespace VirtualRemote.Dialogs
             args.PutString("plugin", plugin.Id.ToString());
             args.PutString("selectionMode", plugin.SelectionMode.ToString());
 
-            // "currentMode" holds the step the dialog is on. The run button updates it so that a
-            // recreated dialog resumes at the player step.
+            // "currentMode" holds the step the dialog is on. The run button updates it, and keeps
+            // the chosen config in "selectedConfig", so that a recreated dialog resumes at the
+            // player step with that config.
             if(plugin.Configs.Length == 0)
             {
                 args.PutString("currentMode", "player");
@@ -81,6 +82,7 @@ namespace VirtualRemote.Dialogs
                 _configs = Arguments.GetStringArray("configs");
                 _pluginId = Guid.Parse(Arguments.GetString("plugin"));
                 _players = Utils.Deserialize<Player[]>(Arguments.GetByteArray("players"));
+                _selectedConfig = Arguments.GetString("selectedConfig");
                 // If parsing fails, _selectionMode is left at the enum's default value.
                 Enum.TryParse(Arguments.GetString("selectionMode"), out _selectionMode);
 
@@ -97,6 +99,7 @@ namespace VirtualRemote.Dialogs
                         // The first press moves to player selection instead of running, unless
                         // there are no players or the mode is None.
                         Arguments.PutString("currentMode", "player");
+                        Arguments.PutString("selectedConfig", _selectedConfig);
                         ShowPlayerList();
                         return;
                     }
@@ -194,13 +197,15 @@ namespace VirtualRemote.Dialogs
             {
                 var player = _players[e.Position];
                 // Each tap toggles the player, so a second tap removes the player. In
-                // single-choice mode earlier taps are not cleared from _selectedPlayers.
-                if (_selectedPlayers.Contains(player))
+                // single-choice mode a tap selects just that player, as the checked row shows.
+                if (_selectedPlayers.Contains(player) && _selectionMode != TeamSelectionMode.OnlySingleSelection)
                 {
                     _selectedPlayers.Remove(player);
                 }
                 else
                 {
+                    if (_selectionMode == TeamSelectionMode.OnlySingleSelection)
+                        _selectedPlayers.Clear();
                     _selectedPlayers.Add(_players[e.Position]);
                 }
             }

@@ -30,6 +30,8 @@ namespace VirtualRemote
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             View view = inflater.Inflate(Resource.Layout.sound_pad, container, false);
+            // A recreated view brings new buttons, so the old view's buttons are dropped first.
+            _buttons.Clear();
             _buttons.Add(view.FindViewById<Button>(Resource.Id.button1));
             _buttons.Add(view.FindViewById<Button>(Resource.Id.button2));
             _buttons.Add(view.FindViewById<Button>(Resource.Id.button3));

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using CYTEVIO.DataTypes;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
@@ -111,6 +112,8 @@ namespace QuizServer
             _discovery = null;
             if (_app != null)
             {
+                // As a server that goes away: it takes no new connection, not even a reconnect, and drops the ones it has.
+                await _app.Services.GetRequiredService<IServer>().StopAsync(new CancellationToken(true));
                 await _app.StopAsync();
                 await _app.DisposeAsync();
                 _app = null;

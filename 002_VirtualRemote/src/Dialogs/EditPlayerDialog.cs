@@ -106,7 +106,7 @@ namespace VirtualRemote.Dialogs
 		private bool Validate(string name, int newKeypad)
 		{
 			// Any player with a null Name makes this throw.
-			if (Connection.Instance.Players.Any(p => p.Id != _id && p.Name.Equals(name, StringComparison.InvariantCultureIgnoreCase)))
+			if (Connection.Instance.Players.Any(p => p.Id != _id && string.Equals(p.Name, name, StringComparison.InvariantCultureIgnoreCase)))
 			{
 				AndHUD.Shared.ShowError(Activity, Resources.GetText(Resource.String.duplicate_player_name), MaskType.Black, TimeSpan.FromSeconds(2));
 				return false;

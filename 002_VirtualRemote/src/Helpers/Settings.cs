@@ -149,11 +149,11 @@ namespace VirtualRemote.Helpers
         public bool IsOnline { get; set; }
 
         /// <summary>
-        /// Names or tokens containing '|' break parsing in FromString.
+        /// Name and token are escaped, so a '|' in them can't break parsing in FromString.
         /// </summary>
         public string ToString(int index)
         {
-            return $"{index}|{Name}|{Token}";
+            return $"{index}|{Uri.EscapeDataString(Name)}|{Uri.EscapeDataString(Token)}";
         }
 
         public static RemoteControlRegistration FromString(string s)
@@ -164,8 +164,8 @@ namespace VirtualRemote.Helpers
             {
                 return new RemoteControlRegistration
                 {
-                    Name = split[1],
-                    Token = split[2]
+                    Name = Uri.UnescapeDataString(split[1]),
+                    Token = Uri.UnescapeDataString(split[2])
                 };
             }
 

@@ -61,6 +61,9 @@ namespace AndroidStandIn
             }
         });
 
+        /// <summary>Pulls the SwipeRefreshLayout down to refresh.</summary>
+        public static void Pull(string idName) => Act(() => ((AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout)Require(idName)).Pull());
+
         /// <summary>Sets the text of the EditText (or text preference), when it is enabled.</summary>
         public static void Type(string idName, string text) => Act(() =>
         {

@@ -18,11 +18,18 @@ namespace AndroidX.SwipeRefreshLayout.Widget
 
         internal override string ScreenText => Refreshing ? "refreshing" : null;
 
+        /// <summary>The user pulls it down: it shows its spinner, then raises Refresh.</summary>
+        internal void Pull()
+        {
+            Refreshing = true;
+            Refresh?.Invoke(this, EventArgs.Empty);
+        }
+
         public void SetColorSchemeResources(params int[] colorResIds)
         {
         }
 
-        public void SetProgressBackgroundColorSchemeColor(int color)
+        public void SetProgressBackgroundColorSchemeResource(int colorResId)
         {
         }
     }
