@@ -105,7 +105,7 @@ namespace VirtualRemote.Dialogs
 		/// </summary>
 		private bool Validate(string name, int newKeypad)
 		{
-			// Any player with a null Name makes this throw.
+			// A player with a null Name never matches.
 			if (Connection.Instance.Players.Any(p => p.Id != _id && string.Equals(p.Name, name, StringComparison.InvariantCultureIgnoreCase)))
 			{
 				AndHUD.Shared.ShowError(Activity, Resources.GetText(Resource.String.duplicate_player_name), MaskType.Black, TimeSpan.FromSeconds(2));
