@@ -32,7 +32,7 @@ namespace VirtualRemote
         {
             base.OnCreate(savedInstanceState);
 
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 SetContentView(Resource.Layout.activity_main_old);
                 return;
@@ -69,7 +69,7 @@ namespace VirtualRemote
             // App Center starts after the first fragment is committed, so the startup UI does not
             // wait on it.
             AppCenter.Start("YOUR_APPCENTER_APP_SECRET", typeof(Analytics), typeof(Crashes));
-            CheckLastestVersion();
+            CheckLatestVersion();
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace VirtualRemote
         /// async void, fire and forget. Every failure is swallowed, so an offline store check or a
         /// rejected dialog never interrupts startup.
         /// </summary>
-        private async void CheckLastestVersion()
+        private async void CheckLatestVersion()
         {
             try
             {
@@ -140,8 +140,8 @@ namespace VirtualRemote
 
             // The Replace runs only when no fragment with this tag is attached, so choosing the
             // current page again does not rebuild it.
-            var trans = fm.FindFragmentByTag(TermsTag);
-            if (trans == null)
+            var fragment = fm.FindFragmentByTag(TermsTag);
+            if (fragment == null)
             {
                 fm.BeginTransaction()
                     .Replace(Resource.Id.main_content, new TermsFragment(), TermsTag)
@@ -155,8 +155,8 @@ namespace VirtualRemote
         {
             var fm = SupportFragmentManager;
 
-            var trans = fm.FindFragmentByTag(PrivacyTag);
-            if (trans == null)
+            var fragment = fm.FindFragmentByTag(PrivacyTag);
+            if (fragment == null)
             {
                 fm.BeginTransaction()
                     .Replace(Resource.Id.main_content, new PrivacyFragment(), PrivacyTag)
@@ -170,8 +170,8 @@ namespace VirtualRemote
         {
             var fm = SupportFragmentManager;
 
-            var trans = fm.FindFragmentByTag(SettingsTag);
-            if (trans == null)
+            var fragment = fm.FindFragmentByTag(SettingsTag);
+            if (fragment == null)
             {
                 fm.BeginTransaction()
                     .Replace(Resource.Id.main_content, new PreferencesFragment(), SettingsTag)
@@ -185,8 +185,8 @@ namespace VirtualRemote
         {
             var fm = SupportFragmentManager;
 
-            var trans = fm.FindFragmentByTag(RemoteControlTag);
-            if (trans == null)
+            var fragment = fm.FindFragmentByTag(RemoteControlTag);
+            if (fragment == null)
             {
                 fm.BeginTransaction()
                     .Replace(Resource.Id.main_content, new RemoteControlListFragment(), RemoteControlTag)

@@ -610,7 +610,7 @@ namespace VirtualRemote
           {
             // Build versions from O (API 26) on use VibrationEffect; older ones use the deprecated
             // millisecond overload. Either way it runs 100 ms.
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
               _vibrator?.Vibrate(VibrationEffect.CreateOneShot(100, 100));
             }
