@@ -29,25 +29,25 @@ namespace VirtualRemote
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
-            PluginsViewHolder _holder = holder as PluginsViewHolder;
+            PluginsViewHolder vh = holder as PluginsViewHolder;
             // IconData is decoded on every bind. A null array throws here. Bytes that cannot be
             // decoded give a null bitmap, which clears the image.
-            QX.Client.Shared.Plugin mini_game = this.Plugins[position];
+            QX.Client.Shared.Plugin plugin = this.Plugins[position];
 
             //workaround, some devices seem to not be able to load the vector drawable from Resources
-            var d = Android.Graphics.BitmapFactory.DecodeByteArray(mini_game.IconData, 0, mini_game.IconData.Length);
-            _holder.ImageViewIcon.SetImageBitmap(d);
+            var icon = Android.Graphics.BitmapFactory.DecodeByteArray(plugin.IconData, 0, plugin.IconData.Length);
+            vh.ImageViewIcon.SetImageBitmap(icon);
 
-            _holder.TextViewName.Text = mini_game.Name;
-            _holder.TextViewDescription.Text = mini_game.Description;
+            vh.TextViewName.Text = plugin.Name;
+            vh.TextViewDescription.Text = plugin.Description;
 
             if (position == _selected)
             {
-                _holder.RootView.SetBackgroundColor(ColorTable.SelectedBackground);
+                vh.RootView.SetBackgroundColor(ColorTable.SelectedBackground);
             }
             else
             {
-                _holder.RootView.SetBackgroundColor(Color.White);
+                vh.RootView.SetBackgroundColor(Color.White);
             }
         }
 

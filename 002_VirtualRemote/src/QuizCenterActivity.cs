@@ -29,10 +29,10 @@ namespace VirtualRemote
 
 			// Set up pager
 
-			var _viewPager = FindViewById<ViewPager>(Resource.Id.quizcenterpager);
-			_viewPager.OffscreenPageLimit = 2;
-			_viewPager.Adapter = new QuizCenterPageAdapter(SupportFragmentManager, this);
-			_viewPager.SetPageTransformer(false, new Helpers.ScaleTransformer());
+			var viewPager = FindViewById<ViewPager>(Resource.Id.quizcenterpager);
+			viewPager.OffscreenPageLimit = 2;
+			viewPager.Adapter = new QuizCenterPageAdapter(SupportFragmentManager, this);
+			viewPager.SetPageTransformer(false, new Helpers.ScaleTransformer());
 		}
 
 		/// <summary>

@@ -38,10 +38,10 @@ namespace VirtualRemote
 
 			// Set up pager
 
-			var _viewPager = FindViewById<ViewPager>(Resource.Id.remotecontrolpager);
-			_viewPager.OffscreenPageLimit = 2;
-			_viewPager.Adapter = new RemoteControlPageAdapter(SupportFragmentManager, this, usage);
-			_viewPager.SetPageTransformer(false, new Helpers.ScaleTransformer());
+			var viewPager = FindViewById<ViewPager>(Resource.Id.remotecontrolpager);
+			viewPager.OffscreenPageLimit = 2;
+			viewPager.Adapter = new RemoteControlPageAdapter(SupportFragmentManager, this, usage);
+			viewPager.SetPageTransformer(false, new Helpers.ScaleTransformer());
 		}
 
 		/// <summary>

@@ -85,9 +85,9 @@ namespace VirtualRemote.Helpers
 
         #region Implementation
 
-		public static bool GetBool(string value, bool defaultValue)
+		public static bool GetBool(string key, bool defaultValue)
 		{
-			return GetPrefs().GetBoolean(value, defaultValue);
+			return GetPrefs().GetBoolean(key, defaultValue);
 		}
 
 		public static string GetString(string key, string defaultValue = "")
