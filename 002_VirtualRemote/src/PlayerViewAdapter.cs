@@ -77,8 +77,7 @@ namespace VirtualRemote
 
             // Create a ViewHolder to find and hold these view references, and register OnClick
             // with the view holder:
-            PlayerViewHolder vh = new PlayerViewHolder(itemView, OnClick);
-            return vh;
+            return new PlayerViewHolder(itemView, OnClick);
         }
 
         void OnClick(int position)

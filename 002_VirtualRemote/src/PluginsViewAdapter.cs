@@ -56,8 +56,7 @@ namespace VirtualRemote
             Android.Views.View itemView = Android.Views.LayoutInflater.From(parent.Context).
                         Inflate(Resource.Layout.list_item_plugin, parent, false);
 
-            PluginsViewHolder vh = new PluginsViewHolder(itemView, OnClick);
-            return vh;
+            return new PluginsViewHolder(itemView, OnClick);
         }
 
         private void OnClick(int position)

@@ -18,7 +18,7 @@ namespace VirtualRemote
             base.OnViewCreated(view, savedInstanceState);
 
             var web = View.FindViewById<Android.Webkit.WebView>(Resource.Id.webView);
-            web.LoadUrl($"file:///android_asset/director_privacy_policy.html");
+            web.LoadUrl("file:///android_asset/director_privacy_policy.html");
         }
     }
 }

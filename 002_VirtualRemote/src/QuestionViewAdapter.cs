@@ -126,8 +126,7 @@ namespace VirtualRemote
 
             // Create a ViewHolder to find and hold these view references, and register OnClick
             // with the view holder:
-            QuestionViewHolder vh = new QuestionViewHolder(itemView, OnClick);
-            return vh;
+            return new QuestionViewHolder(itemView, OnClick);
         }
 
         void OnClick(int position)

@@ -55,8 +55,7 @@ namespace VirtualRemote
 		{
 			View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.quizcenterquizlistrow, parent, false);
 
-			QuizListViewHolder vh = new QuizListViewHolder(itemView, OnClick);
-			return vh;
+			return new QuizListViewHolder(itemView, OnClick);
 		}
 
 		/// <summary>

@@ -81,7 +81,7 @@ namespace VirtualRemote
 				if (e.Item.ItemId == Resource.Id.action_exitquizcenter)
 				{
 					// Exit the remote control
-					DialogHelper.Confirm(Activity, Resources.GetString(Resource.String.remote_askexit), Resources.GetString(Resource.String.remote_askexit_message), new Action(StopQuizPlayer));
+					DialogHelper.Confirm(Activity, Resources.GetString(Resource.String.remote_askexit), Resources.GetString(Resource.String.remote_askexit_message), StopQuizPlayer);
 				}
 			}
             catch (Exception ex)

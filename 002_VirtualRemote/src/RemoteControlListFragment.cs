@@ -107,8 +107,7 @@ namespace VirtualRemote
     public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
     {
       View view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.layout_remotecontrol_list_entry, parent, false);
-      RemoteControlListViewHolder viewHolder = new RemoteControlListViewHolder(view, OnClick);
-      return viewHolder;
+      return new RemoteControlListViewHolder(view, OnClick);
     }
 
     /// <summary>

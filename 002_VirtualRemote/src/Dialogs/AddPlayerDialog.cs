@@ -23,8 +23,7 @@ namespace VirtualRemote.Dialogs
 
 		public static AddPlayerDialog Create()
 		{
-			AddPlayerDialog dialog = new AddPlayerDialog();
-			return dialog;
+			return new AddPlayerDialog();
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -39,8 +39,7 @@ namespace VirtualRemote.Dialogs
             argumentsBundle.PutInt("score", player.Score);
 			argumentsBundle.PutString("name", player.Name);
 			argumentsBundle.PutString("id", player.Id.ToString());
-            EditPlayerDialog dialog = new EditPlayerDialog {Arguments = argumentsBundle};
-			return dialog;
+            return new EditPlayerDialog {Arguments = argumentsBundle};
         }
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -39,9 +39,7 @@ namespace VirtualRemote.Dialogs
             args.PutString("name", name);
             args.PutString("question", question);
 
-            var d = new LockoutDialog { Arguments = args };
-
-            return d;
+            return new LockoutDialog { Arguments = args };
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -11,8 +11,7 @@ namespace VirtualRemote.Helpers
         /// </summary>
         public static void Confirm(Activity parent, string title, string message, System.Action confirm)
         {
-            AlertDialog.Builder builder;
-            builder = new AlertDialog.Builder(parent);
+            AlertDialog.Builder builder = new AlertDialog.Builder(parent);
             builder.SetTitle(title);
             builder.SetMessage(message);
             builder.SetPositiveButton(Resource.String.DialogOkButtonText, (senderAlert, args) =>
