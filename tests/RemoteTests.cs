@@ -14,7 +14,8 @@ using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 namespace Tests
 {
     /// <summary>
-    /// The connected jobs 6 to 9, each from MainActivity against its own quiz server stand-in.
+    /// Connect, the remote, questions and players pages, each from MainActivity against its own quiz
+    /// server stand-in.
     /// </summary>
     public class RemoteTests : IDisposable
     {

@@ -12,8 +12,8 @@ using static QX.Client.Shared.Protocol;
 namespace Tests
 {
     /// <summary>
-    /// The connected jobs 10 to 14, each from MainActivity's start against the quiz server stand-in
-    /// with a session made for the test.
+    /// Minigames, sound pad, lockout, quiz center and the settings the remote uses, each from
+    /// MainActivity's start against the quiz server stand-in with a session made for the test.
     /// </summary>
     public class SessionTests : IDisposable
     {
