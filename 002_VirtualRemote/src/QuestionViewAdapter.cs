@@ -31,7 +31,7 @@ namespace VirtualRemote
 
         public override int ItemCount => Questions.Length;
         /// <summary>
-        /// Set by nothing shown; the current question is taken from Question.Current instead.
+        /// Set by nothing; the current question is taken from Question.Current instead.
         /// </summary>
         public int CurrentQuestion { get; set; } = -1;
 

@@ -103,7 +103,7 @@ namespace VirtualRemote
 			{
 				if (Settings.PlaySound)
 				{
-					new ToneGenerator(Stream.Notification, 100).StartTone(Tone.PropBeep, 200);
+					new ToneGenerator(Stream.Notification, ToneGenerator.MaxVolume).StartTone(Tone.PropBeep, 200);
 				}
 
 				var transaction = SupportFragmentManager.BeginTransaction();

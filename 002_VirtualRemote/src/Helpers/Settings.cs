@@ -15,7 +15,7 @@ namespace VirtualRemote.Helpers
 		public static bool KeepScreenOn
         {
             get => GetBool("pref_keepDisplayOn", true);
-            // Only this class can set it, and the shown code never does.
+            // Only this class can set it, and it never does: the settings page writes the key.
             private set => PutBool("pref_keepDisplayOn", value);
         }
 

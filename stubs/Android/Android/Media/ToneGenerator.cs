@@ -13,6 +13,8 @@ namespace Android.Media
 
     public class ToneGenerator : Java.Lang.Object
     {
+        public const int MaxVolume = 100;
+
         public ToneGenerator(Stream streamType, int volume)
         {
         }
